@@ -245,10 +245,14 @@ public class BonusObject : MonoBehaviour
                             // Every linked piece must land in the grid at its same offset on an
                             // empty cell; one bad cell rejects the whole drop. For example, an
                             // offset of (1, 0) with j = 6 gives column 7 and the drop is refused.
-                            // This return skips the Status restore at the end, so cleared cells
-                            // stay 0.
+                            // The cleared cells get Status back before the drop ends.
                             if (j + Pos.x < 0 || j + Pos.x >= 7 || i + Pos.y < 0 || i + Pos.y >= 7 || bonuspuzzle.Maps[index][(int)(j + Pos.x), (int)(i + Pos.y)] != 0)
                             {
+                                bonuspuzzle.Maps[index][(int)OriginsIndex.x, (int)OriginsIndex.y] = Status;
+                                foreach (GameObject linked in bonuspuzzle.LinkedPuzzle[Status])
+                                {
+                                    bonuspuzzle.Maps[index][(int)linked.GetComponent<BonusObject>().OriginsIndex.x, (int)linked.GetComponent<BonusObject>().OriginsIndex.y] = Status;
+                                }
                                 return;
                             }
                         }
