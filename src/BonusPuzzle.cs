@@ -528,10 +528,8 @@ public class BonusPuzzle : MonoBehaviour {
 	{
 		int number = 0;
 		for (int i = 0; i < PuzzleMap.PuzzleNo.Length; i ++) {
-			// The stage check does not depend on i, so outside bonus stages the count stays 0; the
-			// achievement needs exactly 9 entries of PuzzleMap.PuzzleNo with a saved value above
-			// 1.
-			if(StageNumber.Contains("B") && PlayerPrefs.GetInt(PuzzleMap.PuzzleNo[i]) > 1)
+			// Counts the bonus stages with a saved value above 1; the achievement needs all 9.
+			if(PuzzleMap.PuzzleNo[i].Contains("B") && PlayerPrefs.GetInt(PuzzleMap.PuzzleNo[i]) > 1)
 				number ++;
 		}
 		if(number == 9)
