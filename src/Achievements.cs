@@ -153,7 +153,10 @@ public class Achievements : MonoBehaviour {
 
     public void Solve77in15Move()
     {
+        Social.ReportProgress("ACHIEVEMENT_ID_SOLVE_77_IN_15", 100f, (bool success) =>
+        {
 
+        });
     }
 
     public void CompleteBonus()

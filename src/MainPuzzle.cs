@@ -459,7 +459,7 @@ public class MainPuzzle : MonoBehaviour {
 			Achievements.MasterPuzzle (MasterSolveNo);
 		}
 
-		if (StageNumber == "75" && CurrentMove == 15) {
+		if (StageNumber == "77" && CurrentMove == 15) {
 			Achievements.Solve77 ();
 		}
 	}
