@@ -71,7 +71,7 @@ public class NextButton : MonoBehaviour {
                             int result = PlayerPrefs.GetInt("rate");
                             if (result == 0)
                             {
-                                ScenesManagement.SwitchScene("BonusPuzzle", "RateScene");
+                                ScenesManagement.SwitchScene("MainPuzzle", "RateScene");
                             }
                         }
                         break;

@@ -73,13 +73,9 @@ public class PuzzleSelection : MonoBehaviour {
                     loader.gameObject.SetActive(false);
 
                     // After 20 stages, an unrated player is sent to RateScene instead of the
-                    // puzzle. RateScene then moves on to MainPuzzle.
-                    if (PlayerPrefs.GetInt("StageCount")>=20) {
-                        var rate = PlayerPrefs.GetInt("rate");
-                        if (rate == 0)
-                        {
-                            ScenesManagement.SwitchScene("PuzzleSelection", "RateScene");
-                        }
+                    // puzzle. RateScene then moves on to the puzzle.
+                    if (PlayerPrefs.GetInt("StageCount")>=20 && PlayerPrefs.GetInt("rate") == 0) {
+                        ScenesManagement.SwitchScene("PuzzleSelection", "RateScene");
                     }
                     else
                     {
@@ -92,13 +88,9 @@ public class PuzzleSelection : MonoBehaviour {
                     loader.gameObject.SetActive(true);
                     loader.GetComponent<MainPuzzle>().LoadPuzzleStage(name);
                     loader.gameObject.SetActive(false);
-                    if (PlayerPrefs.GetInt("StageCount") >= 20)
+                    if (PlayerPrefs.GetInt("StageCount") >= 20 && PlayerPrefs.GetInt("rate") == 0)
                     {
-                        int rate = PlayerPrefs.GetInt("rate");
-                        if (rate==0)
-                        {
-                            ScenesManagement.SwitchScene("PuzzleSelection", "RateScene");
-                        }
+                        ScenesManagement.SwitchScene("PuzzleSelection", "RateScene");
                     }
                     else
                     {

@@ -17,11 +17,11 @@ public class RateScene : MonoBehaviour {
             PlayerPrefs.SetInt("rate", 1);
             PlayerPrefs.Save();
 
-            ScenesManagement.SwitchScene("RateScene", "MainPuzzle");
+            ScenesManagement.SwitchScene("RateScene", PlayerPrefs.GetString("CurrentStage").Contains("B") ? "BonusPuzzle" : "MainPuzzle");
         }
         if (name == "Later")
         {
-            ScenesManagement.SwitchScene("RateScene", "MainPuzzle");
+            ScenesManagement.SwitchScene("RateScene", PlayerPrefs.GetString("CurrentStage").Contains("B") ? "BonusPuzzle" : "MainPuzzle");
         }
     }
 }
