@@ -141,8 +141,13 @@ public class MenuButton : MonoBehaviour {
 					if ((int)transform.eulerAngles.z == 0 || (int)transform.eulerAngles.z == 180) {
 						SetActiveButton (!isActive);
 
-						MainPuzzle.gameObject.SetActive (!isActive);
-						BackButton.gameObject.SetActive (!isActive);
+						if (PlayerPrefs.GetString ("CurrentStage").Contains ("B")) {
+							BonusPuzzle.gameObject.SetActive (!isActive);
+							BonusBackButton.gameObject.SetActive (!isActive);
+						} else {
+							MainPuzzle.gameObject.SetActive (!isActive);
+							BackButton.gameObject.SetActive (!isActive);
+						}
 
 					}
 				}
