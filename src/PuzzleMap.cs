@@ -151,16 +151,6 @@ public class PuzzleMap : MonoBehaviour {
 	}
 
 	private void ResetPuzzleStatus() {
-        for (int i = 0; i < puzzles.Length; i++) {
-            foreach (Transform child in puzzles [i].transform) {
-                if (child.name.Contains ("No"))
-                    child.GetComponent<SpriteRenderer> ().color = PlayerPrefs.GetInt (PuzzleNo [i]) == 0 ? color [0] : color [1];
-                // This sits inside the child loop, so a stage's icon is refreshed once per label
-                // digit, and never when the stage has no children.
-                puzzles [i].GetComponent<SpriteRenderer> ().sprite = sprites [PlayerPrefs.GetInt (PuzzleNo [i])];
-            }
-		}
-
         // A stage counts as won at state 2 or above and as perfect at state 3 or above. A perfect
         // stage also counts as won.
         int win = 0;
@@ -181,14 +171,14 @@ public class PuzzleMap : MonoBehaviour {
             InitPuzzlesPosition ();
             if (win < 65) {
                 // With 50 to 64 wins only indices 65..79 unlock. From 65 wins every numbered stage
-                // from index 80 up unlocks, and B/X stages are skipped.
+                // from index 65 up unlocks, and B/X stages are skipped.
                 for (int i = 65; i < 80; i++) {
                     if (PlayerPrefs.GetInt (PuzzleNo [i]) == 0) {
                         PlayerPrefs.SetInt (PuzzleNo [i], 1);
                     }
                 }
             } else {
-                for (int i = 80; i < PuzzleNo.Length; i++) {
+                for (int i = 65; i < PuzzleNo.Length; i++) {
                     if (!PuzzleNo [i].Contains ("B") && !PuzzleNo [i].Contains ("X")) {
                         if (PlayerPrefs.GetInt (PuzzleNo [i]) == 0) {
                             PlayerPrefs.SetInt (PuzzleNo [i], 1);
@@ -200,17 +190,16 @@ public class PuzzleMap : MonoBehaviour {
 		if (perfect >= 60) {
 			BonusFrame.gameObject.SetActive (false);
             PlayerPrefs.SetInt ("Perfect", perfect);
-            // With 60 or more perfects, stages with a B label unlock while wins are below 80. From
-            // 80 wins only stages with an X label unlock here.
-            if (win < 80) {
-                for (int i = 0; i < PuzzleNo.Length; i++) {
-                    if (PuzzleNo [i].Contains ("B")) {
-                        if (PlayerPrefs.GetInt (PuzzleNo [i]) == 0) {
-                            PlayerPrefs.SetInt (PuzzleNo [i], 1);
-                        }
+            // With 60 or more perfects, stages with a B label unlock. From 80 wins stages with an X
+            // label unlock as well.
+            for (int i = 0; i < PuzzleNo.Length; i++) {
+                if (PuzzleNo [i].Contains ("B")) {
+                    if (PlayerPrefs.GetInt (PuzzleNo [i]) == 0) {
+                        PlayerPrefs.SetInt (PuzzleNo [i], 1);
                     }
                 }
-			} else {
+            }
+			if (win >= 80) {
 				ExtremeFrame.gameObject.SetActive (false);
 				for (int i = 0; i < PuzzleNo.Length; i++) {
 					if (PuzzleNo [i].Contains ("X")) {
@@ -220,6 +209,16 @@ public class PuzzleMap : MonoBehaviour {
 					}
 				}
 			}
+		}
+        // Set after the unlocks above, so a stage unlocked on this visit shows as open.
+        for (int i = 0; i < puzzles.Length; i++) {
+            foreach (Transform child in puzzles [i].transform) {
+                if (child.name.Contains ("No"))
+                    child.GetComponent<SpriteRenderer> ().color = PlayerPrefs.GetInt (PuzzleNo [i]) == 0 ? color [0] : color [1];
+                // This sits inside the child loop, so a stage's icon is refreshed once per label
+                // digit, and never when the stage has no children.
+                puzzles [i].GetComponent<SpriteRenderer> ().sprite = sprites [PlayerPrefs.GetInt (PuzzleNo [i])];
+            }
 		}
         GameObject.Find ("CompleteNo").GetComponent<FontSprites> ().DrawText (win.ToString ());
         GameObject.Find ("PerfectNo").GetComponent<FontSprites> ().DrawText (perfect.ToString ());
