@@ -146,6 +146,7 @@ public class PuzzleSelection : MonoBehaviour {
 
     void DisplayLimitDialog()
     {
+        SoundManager.PlayLockedSound();
         string Text = string.Empty;
         Transform dialog = GameObject.Find("PuzzleMap").GetComponent<PuzzleMap>().LimitDialog;
         if (name.Contains("B"))
