@@ -166,6 +166,7 @@ public static class Scene
         d.isActive = d.isTurn = true;
         d.Links = Links(dot.transform);
         d.Blind = Make("Blind", dot.transform, 0, 0, "Symbol1").transform;
+        d.Blind.gameObject.SetActive(false);
         puzzle.singledot = dot;
         puzzle.multidot = Make("Multi", null, 0, 0, "MultiDot");
         puzzle.FrameSprite = new Sprite { name = "Frame" };
