@@ -264,4 +264,25 @@ public class Rules
             Assert.True(GameObject.Find("SoundManager").GetComponentsInChildren<AudioSource>()[4].isPlaying);
         }
     }
+
+    [Fact]
+    public void EveryStageOfTheMapLoadsInItsPuzzleAndThePreview()
+    {
+        using var play = new Play();
+        var preview = global::Play.Find<Preview>("Preview");
+        foreach (string id in PuzzleMap.PuzzleNo)
+        {
+            preview.LoadMap(id);
+            // As a stage button loads it: the scene is shown just for the load.
+            GameObject scene = ScenesManagement.GetSceneByName(id.Contains("B") ? "BonusPuzzle" : "MainPuzzle");
+            scene.SetActive(true);
+            if (id.Contains("B"))
+                scene.GetComponent<BonusPuzzle>().LoadPuzzleStage(id);
+            else
+                scene.GetComponent<MainPuzzle>().LoadPuzzleStage(id);
+            scene.SetActive(false);
+            Engine.Frame();
+        }
+        Assert.Equal(115, PuzzleMap.PuzzleNo.Distinct().Count());
+    }
 }
