@@ -184,6 +184,7 @@ public class Jobs
         play.ToMap();
         play.Run("down -2.5 -10", "wait 35");
         Play.At("Preview", -2.5f, -5);
+        Assert.Equal(2, Play.Find<Preview>("Preview").Map[4, 1]);
         play.Run("up", "wait 5");
         Play.At("Preview", 100, 200);
         play.Run("tap -2.5 -10", "wait 90");
@@ -222,11 +223,12 @@ public class Jobs
     {
         using (Play.Stage("18", "int\tBlindMode\t1"))
         {
-            Assert.Equal("Symbol3", GameObject.Find("[5,2]").transform.Cast<Transform>().First(t => t.name == "Blind").GetComponent<SpriteRenderer>().sprite.name);
-            Assert.NotNull(GameObject.Find("Blind"));
+            Transform blind = GameObject.Find("[5,2]").GetComponent<PuzzleObject>().Blind;
+            Assert.True(blind.gameObject.activeInHierarchy);
+            Assert.Equal("Symbol3", blind.GetComponent<SpriteRenderer>().sprite.name);
         }
         using (Play.Stage("B1", "int\tBlindMode\t1"))
-            Assert.NotNull(GameObject.Find("Blind"));
+            Assert.True(GameObject.Find("[2,1]").GetComponent<BonusObject>().Blind.gameObject.activeInHierarchy);
         using (Play.Stage("B1"))
             Assert.Null(GameObject.Find("Blind"));
     }
@@ -289,5 +291,25 @@ public class Jobs
         Assert.Equal(Color.gray, Play.Sprite("Start").color);
         play.Run("up");
         Assert.Equal(Color.white, Play.Sprite("Start").color);
+    }
+
+    [Fact]
+    public void J20_BatchAndPluginTypesAnswerTheirPublicCalls()
+    {
+        Assert.True(new Batch.Application("app", true).HasScheme());
+        Assert.False(new Batch.Application("app", true).HasBundleId());
+        Assert.False(new Batch.CodeErrorInfo(Batch.CodeErrorInfoType.SERVER_ERROR, new List<Batch.Application>()).HasMissingApplications());
+        Assert.True(new Batch.CodeErrorInfo(Batch.CodeErrorInfoType.OFFER_CAPPED, new List<Batch.Application> { new Batch.Application() }).HasMissingApplications());
+        Assert.True(new Batch.Feature("f", null, null, 0).IsLifetime());
+        Assert.False(new Batch.Feature("f", "bundle", "v", 3600).IsLifetime());
+        Assert.True(new Batch.Feature("f", "bundle", "v", 3600).IsInBundle());
+        Assert.Throws<ArgumentNullException>(() => new Batch.Resource(null, "bundle", 2));
+        Assert.Equal(3, (int)(Batch.AndroidNotificationType.Sound | Batch.AndroidNotificationType.Vibrate));
+        Assert.Equal("0.9.11", GooglePlayGames.PluginVersion.VersionString);
+        Assert.Equal("no", new GoogleMobileAds.Api.AdFailedToLoadEventArgs { Message = "no" }.Message);
+        var client = new GooglePlayGames.Native.UnsupportedAppStateClient("not on this device");
+        Assert.Equal("not on this device", Assert.Throws<NotImplementedException>(() => client.LoadState(0, null)).Message);
+        Assert.Throws<NotImplementedException>(() => client.UpdateState(0, new byte[0], null));
+        Assert.Throws<ArgumentNullException>(() => new GooglePlayGames.Native.UnsupportedAppStateClient(null));
     }
 }
