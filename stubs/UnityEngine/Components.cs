@@ -9,13 +9,13 @@ namespace UnityEngine
         public Vector3 center, size;
     }
 
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
         public bool enabled = true;
         public int sortingOrder, sortingLayerID;
         public string sortingLayerName;
 
-        public virtual Bounds bounds => new Bounds { center = transform.position };
+        public abstract Bounds bounds { get; }
     }
 
     public class SpriteRenderer : Renderer
@@ -54,7 +54,7 @@ namespace UnityEngine
     /// <summary>An orthographic camera; screen pixels map to world units at a fixed scale.</summary>
     public class Camera : Behaviour
     {
-        public const float ScreenWidth = 720, ScreenHeight = 1280;
+        const float ScreenWidth = 720, ScreenHeight = 1280;
         public float orthographicSize = 16;
 
         public static Camera main => FindObjectOfType<Camera>();

@@ -15,8 +15,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static GameObject pressed, hovered;
 
-        /// <summary>Seconds of game time since the scene was loaded.</summary>
-        public static float time { get; private set; }
+        static float time;
 
         /// <summary>Forgets every object and all state, as before a scene load.</summary>
         public static void Reset()
