@@ -7,15 +7,6 @@ using Xunit;
 /// <summary>One short test for each job of the game (design.md J1-J20), run as the host runs it.</summary>
 public class Jobs
 {
-    // Stage 01's three linking moves: each piece dragged from its cell to a cell beside the group.
-    internal static readonly float[][] Tutorial = { new float[] { -4, 4, 4, -2 }, new float[] { 4, -2, -4, 0 }, new float[] { -4, 0, 2, 4 } };
-
-    internal static void Solve(Play play, float[][] moves)
-    {
-        foreach (float[] m in moves)
-            play.Drag(m[0], m[1], m[2], m[3]);
-    }
-
     [Fact]
     public void J01_FirstTapOpensStage01OrTheSavedBonusStage()
     {
@@ -101,7 +92,8 @@ public class Jobs
     public void J07_WinSavesBestAndPerfectShowsSignComplimentNextAndReports()
     {
         using var play = Play.Stage("01", Enumerable.Range(2, 19).Select(n => $"int\t{n:00}\t2").Append("int\tSaved\t1").ToArray());
-        Solve(play, Tutorial);
+        // Stage 01's three linking moves, each to a cell beside the group.
+        play.Drags(-4, 4, 4, -2, 4, -2, -4, 0, -4, 0, 2, 4);
         Assert.Equal(3, PlayerPrefs.GetInt("01"));
         Assert.Equal(3, PlayerPrefs.GetInt("BestMove01"));
         Assert.Equal("WELL DONE!", Play.Text("Text"));
@@ -139,7 +131,7 @@ public class Jobs
     public void J10_NextButtonOpensTheNextStage()
     {
         using var play = Play.Stage("09");
-        Solve(play, new[] { new float[] { 2, 2, 2, -2 }, new float[] { -4, 4, -4, 0 } });
+        play.Drags(2, 2, 2, -2, -4, 4, -4, 0);
         play.Run("wait 150", "tap 0 -14", "wait 10");
         Assert.Equal("10", Play.Find<MainPuzzle>("MainPuzzle").StageNumber);
     }
@@ -238,7 +230,7 @@ public class Jobs
     {
         using var play = Play.Stage("09");
         PlayerPrefs.SetInt("StageCount", 19);
-        Solve(play, new[] { new float[] { 2, 2, 2, -2 }, new float[] { -4, 4, -4, 0 } });
+        play.Drags(2, 2, 2, -2, -4, 4, -4, 0);
         play.Run("wait 150", "tap 0 -14", "wait 90");
         Assert.NotNull(GameObject.Find("RateScene"));
         Assert.Null(GameObject.Find("Menu"));

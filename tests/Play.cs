@@ -44,6 +44,13 @@ sealed class Play : IDisposable
     public void Drag(float fromX, float fromY, float toX, float toY) =>
         Run($"down {fromX} {fromY}", $"move {(fromX + toX) / 2} {(fromY + toY) / 2}", $"move {toX} {toY}", "up", "wait 40");
 
+    /// <summary>Drags given as from-x, from-y, to-x, to-y, four numbers a drag.</summary>
+    public void Drags(params float[] drags)
+    {
+        for (int i = 0; i < drags.Length; i += 4)
+            Drag(drags[i], drags[i + 1], drags[i + 2], drags[i + 3]);
+    }
+
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     /// <summary>The text a FontSprites object shows: its letters' names in order.</summary>

@@ -5,13 +5,6 @@ using Xunit;
 /// <summary>The rules, branches and error paths the jobs rest on, related cases grouped.</summary>
 public class Rules
 {
-    /// <summary>Plays drags given as from-x, from-y, to-x, to-y, four numbers a drag.</summary>
-    static void Play(Play play, params float[] drags)
-    {
-        for (int i = 0; i < drags.Length; i += 4)
-            play.Drag(drags[i], drags[i + 1], drags[i + 2], drags[i + 3]);
-    }
-
     static string[] Saved(params string[] prefs) => prefs.Append("int\tSaved\t1").ToArray();
 
     static string[] Stages(int from, int to, int state) => Enumerable.Range(from, to - from + 1).Select(n => $"int\t{n:00}\t{state}").ToArray();
@@ -37,7 +30,7 @@ public class Rules
     public void StagesUnlockedOnThisVisitShowAsOpen()
     {
         using var play = global::Play.Stage("01", Saved(Stages(2, 50, 2)));
-        Play(play, -4, 4, 4, -2, 4, -2, -4, 0, -4, 0, 2, 4);
+        play.Drags(-4, 4, 4, -2, 4, -2, -4, 0, -4, 0, 2, 4);
         play.Run("wait 30");
         play.ToMap();
         Assert.Equal("Open", global::Play.Sprite("66").sprite.name);
@@ -51,18 +44,18 @@ public class Rules
         float[] slow = { 4, 0, 4, -2, 4, -2, 2, 0, 0, -2, 0, 4 };
         using (var play = global::Play.Stage("02"))
         {
-            Play(play, slow);
+            play.Drags(slow);
             Assert.Equal(new[] { 2, 3, 0 }, new[] { "02", "BestMove02", "PerfectMove02" }.Select(PlayerPrefs.GetInt));
             Assert.False(global::Play.Find<MoveCount>("MoveCount").isPerfect);
         }
         using (var play = global::Play.Stage("02", Saved("int\tBestMove02\t2", "int\t02\t3")))
         {
-            Play(play, slow);
+            play.Drags(slow);
             Assert.Equal(new[] { 3, 2 }, new[] { "02", "BestMove02" }.Select(PlayerPrefs.GetInt));
         }
         using (var play = global::Play.Stage("02", Saved("int\tBestMove02\t3", "int\t02\t2")))
         {
-            Play(play, 0, 2, 2, 0, 2, 4, 0, 0);
+            play.Drags(0, 2, 2, 0, 2, 4, 0, 0);
             Assert.Equal(new[] { 3, 2, 1 }, new[] { "02", "BestMove02", "PerfectMove02" }.Select(PlayerPrefs.GetInt));
         }
     }
@@ -72,18 +65,18 @@ public class Rules
     {
         using (var play = global::Play.Stage("01"))
         {
-            Play(play, -4, 4, 0, 0);
+            play.Drags(-4, 4, 0, 0);
             Assert.Equal(0, Main.CurrentMove);
             Assert.Equal(1, Main.Map[1, 1]);
             global::Play.At("[1,1]", -4, 4);
-            Play(play, -4, 4, 4, -2, 4, -2, 4, -4);
+            play.Drags(-4, 4, 4, -2, 4, -2, 4, -4);
             Assert.Equal(1, Main.CurrentMove);
             Assert.Equal(new[] { 1, 1, 0 }, new[] { Main.Map[5, 4], Main.Map[5, 5], Main.Map[5, 6] + 1 });
             global::Play.At("[1,1]", 4, -2);
         }
         using (var play = global::Play.Stage("02"))
         {
-            Play(play, 0, 2, 2, 0);
+            play.Drags(0, 2, 2, 0);
             Assert.Equal(2, Main.LinkedPuzzle[1].Count);
             Assert.Equal(1, Main.CurrentMove);
         }
@@ -94,7 +87,7 @@ public class Rules
     {
         using (var play = global::Play.Stage("01"))
         {
-            Play(play, -4, 4, 4, -2, 4, -2, -4, 0);
+            play.Drags(-4, 4, 4, -2, 4, -2, -4, 0);
             play.Run("tap 7 -14", "wait 60");
             Assert.Equal(1, Main.CurrentMove);
             Assert.Equal(new[] { 1, 1, 0 }, new[] { Main.Map[5, 4], Main.Map[5, 5], Main.Map[1, 4] });
@@ -104,7 +97,7 @@ public class Rules
         using (var play = global::Play.Stage("B1"))
         {
             var bonus = global::Play.Find<BonusPuzzle>("BonusPuzzle");
-            Play(play, -2, 4, 0, -2);
+            play.Drags(-2, 4, 0, -2);
             play.Run("tap 6 -11", "wait 60", "tap 7 -14", "wait 5");
             Assert.Equal(1, bonus.Maps[0][3, 4]);
             play.Run("tap -6 -11", "wait 60", "tap 7 -14", "wait 60");
@@ -122,10 +115,10 @@ public class Rules
         Assert.Equal("MultiDot", GameObject.Find("MiniPuzzles02").transform.Cast<Transform>().First(t => t.name == "[1,4]").GetComponent<SpriteRenderer>().sprite.name);
         // Grid 0's group is refused where a member would fall in a hole, then grid 1 links so
         // that it still covers grid 0's group.
-        Play(play, 2, -2, -2, -2, -2, -2, -2, -4);
+        play.Drags(2, -2, -2, -2, -2, -2, -2, -4);
         Assert.Equal(new[] { 1, 1 }, new[] { bonus.Maps[0][1, 4], bonus.Maps[0][2, 4] });
         play.Run("tap 6 -11", "wait 60");
-        Play(play, -2, 4, -4, 0);
+        play.Drags(-2, 4, -4, 0);
         Assert.Equal(0, PlayerPrefs.GetInt("B1"));
         Assert.Equal(3, GameObject.Find("MiniPuzzles00").transform.Cast<Transform>().Count());
     }
@@ -136,9 +129,9 @@ public class Rules
         string[] solved = Stages(1, 60, 3).Concat(Enumerable.Range(1, 8).Select(n => $"int\tB{n}\t3")).ToArray();
         using var play = global::Play.Stage("B9", Saved(solved));
         play.Run("tap 6 -11", "wait 60");
-        Play(play, 0, -4, -4, -2);
+        play.Drags(0, -4, -4, -2);
         play.Run("tap 6 -11", "wait 60");
-        Play(play, 0, -4, -2, -2);
+        play.Drags(0, -4, -2, -2);
         Assert.Equal(3, PlayerPrefs.GetInt("B9"));
         Assert.Contains("ReportProgress ACHIEVEMENT_ID_COMPLETE_BONUS", play.Printed);
     }
@@ -147,7 +140,7 @@ public class Rules
     public void Stage77InFifteenMovesReportsItsAchievement()
     {
         using var play = global::Play.Stage("77");
-        Play(play, -4, -6, 4, -2, 4, -2, 0, 4, 0, 4, 4, 6, 6, 2, 2, 6, 2, 6, -2, 2, -2, 2, 4, -4, 6, -6, 6, 2, 6, 2, -4, -6,
+        play.Drags(-4, -6, 4, -2, 4, -2, 0, 4, 0, 4, 4, 6, 6, 2, 2, 6, 2, 6, -2, 2, -2, 2, 4, -4, 6, -6, 6, 2, 6, 2, -4, -6,
             -4, -6, 2, 0, 2, -6, -6, -4, -6, -4, 4, -2, 2, -2, -6, 2, 6, -4, -4, 0, -6, 2, -4, -4, -4, 0, 6, 4);
         Assert.Equal(3, PlayerPrefs.GetInt("77"));
         Assert.Contains("ReportProgress ACHIEVEMENT_ID_SOLVE_77_IN_15 100", play.Printed);
@@ -161,7 +154,7 @@ public class Rules
     public void NextButtonFollowsTheStageOrderAndLeavesAfterTheLast(string stage, string next, float[] solution)
     {
         using var play = global::Play.Stage(stage);
-        Play(play, solution);
+        play.Drags(solution);
         play.Run("wait 150", "tap 0 -14", "wait 90");
         if (next == null)
             Assert.NotNull(GameObject.Find("PuzzleMap"));
@@ -173,9 +166,9 @@ public class Rules
     public void BonusNextButtonOpensTheNextBonusStage()
     {
         using var play = global::Play.Stage("B1");
-        Play(play, -2, 4, 0, -2);
+        play.Drags(-2, 4, 0, -2);
         play.Run("tap 6 -11", "wait 60");
-        Play(play, -4, -2, 0, 4);
+        play.Drags(-4, -2, 0, 4);
         play.Run("wait 150", "tap 0 -14", "wait 10");
         Assert.Equal("B2", global::Play.Find<BonusPuzzle>("BonusPuzzle").StageNumber);
     }
@@ -219,7 +212,7 @@ public class Rules
         using (var play = global::Play.Stage("X2"))
         {
             PlayerPrefs.SetInt("StageCount", 19);
-            Play(play, 1, 2, -3, 0, -3, 0, 7, 4, 5, -6, 3, 4);
+            play.Drags(1, 2, -3, 0, -3, 0, 7, 4, 5, -6, 3, 4);
             play.Run("wait 150", "tap 0 -14", "wait 90");
             Assert.NotNull(GameObject.Find("RateScene"));
             Assert.Null(GameObject.Find("MainPuzzle"));
@@ -253,7 +246,7 @@ public class Rules
         {
             AudioSource[] sources = GameObject.Find("SoundManager").GetComponentsInChildren<AudioSource>();
             Assert.False(sources[0].isPlaying);
-            Play(play, -4, 4, 4, -2);
+            play.Drags(-4, 4, 4, -2);
             Assert.False(sources[3].isPlaying);
         }
         using (var play = global::Play.Stage("01"))
