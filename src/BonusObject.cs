@@ -359,9 +359,7 @@ public class BonusObject : MonoBehaviour
         foreach (GameObject obj in bonuspuzzle.LinkedPuzzle[Status])
         {
             obj.transform.position -= CenterDis;
-            // Casting to int drops the fraction, so these stored return positions only match
-            // exactly when frame positions are whole numbers.
-            obj.GetComponent<BonusObject>().OriginsPos = new Vector2((int)obj.transform.position.x, (int)obj.transform.position.y);
+            obj.GetComponent<BonusObject>().OriginsPos = new Vector2(obj.transform.position.x, obj.transform.position.y);
         }
         transform.position = OriginsPos;
 

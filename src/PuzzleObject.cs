@@ -506,7 +506,7 @@ public class PuzzleObject : MonoBehaviour {
         foreach (var objItem in mainpuzzle.LinkedPuzzle[Status])
         {
             objItem.transform.position -= dir;
-            objItem.GetComponent<PuzzleObject>().OriginsPos = new Vector2((int)objItem.transform.position.x, (int)objItem.transform.position.y);
+            objItem.GetComponent<PuzzleObject>().OriginsPos = new Vector2(objItem.transform.position.x, objItem.transform.position.y);
         }
         transform.position = OriginsPos;
         OriginsIndex = new Vector2(i, j);

@@ -59,6 +59,10 @@ public class Jobs
         Play.At("[1,1]", -4, 0);
         Play.At("[5,5]", -4, -2);
         Assert.Equal(2, Play.Find<MainPuzzle>("MainPuzzle").CurrentMove);
+        // The pressed member stays under the pointer while its group follows.
+        play.Run("down -4 -2", "move 0 -3");
+        Play.At("[5,5]", 0, -3);
+        Play.At("[1,1]", 0, -1);
     }
 
     [Fact]
@@ -148,6 +152,10 @@ public class Jobs
         play.Drag(-4, -2, 0, 4);
         Assert.Equal(3, PlayerPrefs.GetInt("B1"));
         Assert.All(Enumerable.Range(0, 49), c => Assert.InRange(bonus.Maps[2][c % 7, c / 7], -3, 3));
+        // The pressed member stays under the pointer while its group follows.
+        play.Run("down -2 4", "move -2 0");
+        Transform member = GameObject.Find("Puzzles01").transform.Cast<Transform>().First(t => t.name == "[2,1]");
+        Assert.Equal(0, Vector3.Distance(new Vector3(-2, 0), member.position), 2);
     }
 
     [Fact]
