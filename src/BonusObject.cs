@@ -337,20 +337,22 @@ public class BonusObject : MonoBehaviour
     {
         Vector2 Origins = bonuspuzzle.FramePosition[index][i, j];
 
+        // Every old cell is cleared before any new one is written, so a piece moving into a cell
+        // another member just left ends up marked.
         foreach (GameObject obj in bonuspuzzle.LinkedPuzzle[Status])
         {
-            // Each old cell is cleared before the new one is written, so a piece moving into a
-            // cell another member just left ends up marked.
             bonuspuzzle.Maps[index][(int)obj.GetComponent<BonusObject>().OriginsIndex.x, (int)obj.GetComponent<BonusObject>().OriginsIndex.y] = 0;
-
+        }
+        bonuspuzzle.Maps[index][(int)OriginsIndex.x, (int)OriginsIndex.y] = 0;
+        foreach (GameObject obj in bonuspuzzle.LinkedPuzzle[Status])
+        {
             Vector3 Pos = obj.GetComponent<BonusObject>().OriginsIndex - OriginsIndex;
             obj.GetComponent<BonusObject>().OriginsIndex = new Vector2(i + Pos.x, j + Pos.y);
             bonuspuzzle.Maps[index][(int)obj.GetComponent<BonusObject>().OriginsIndex.x, (int)obj.GetComponent<BonusObject>().OriginsIndex.y] = Status;
         }
 
-        // LeadObject records this piece's index from before the move.
-        bonuspuzzle.LeadObject[Status] = OriginsIndex;
-        bonuspuzzle.Maps[index][(int)OriginsIndex.x, (int)OriginsIndex.y] = 0;
+        // LeadObject records this piece's index after the move.
+        bonuspuzzle.LeadObject[Status] = new Vector2(i, j);
         bonuspuzzle.Maps[index][i, j] = Status;
         OriginsPos = Origins;
 

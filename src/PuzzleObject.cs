@@ -487,18 +487,23 @@ public class PuzzleObject : MonoBehaviour {
     {
 
         var newPos = mainpuzzle.FramePosition[i, j];
+        // Every old cell is cleared before any new one is written, so a piece moving into a cell
+        // that another piece of the group leaves stays marked.
         foreach (var objItem in mainpuzzle.LinkedPuzzle[Status])
         {
             mainpuzzle.Map[(int)objItem.GetComponent<PuzzleObject>().OriginsIndex.x, (int)objItem.GetComponent<PuzzleObject>().OriginsIndex.y] = 0;
+        }
+        mainpuzzle.Map[(int)OriginsIndex.x, (int)OriginsIndex.y] = 0;
+        foreach (var objItem in mainpuzzle.LinkedPuzzle[Status])
+        {
             // Offsets use the leader's old OriginsIndex. It is overwritten only at the end, so
             // this must run first.
             var offset = (Vector3)(objItem.GetComponent<PuzzleObject>().OriginsIndex - OriginsIndex);
             objItem.GetComponent<PuzzleObject>().OriginsIndex = new Vector2(i + offset.x, j + offset.y);
             mainpuzzle.Map[(int)objItem.GetComponent<PuzzleObject>().OriginsIndex.x, (int)objItem.GetComponent<PuzzleObject>().OriginsIndex.y] = Status;
         }
-        // LeadObject keeps the leader's cell from before the move.
-        mainpuzzle.LeadObject[Status] = OriginsIndex;
-        mainpuzzle.Map[(int)OriginsIndex.x, (int)OriginsIndex.y] = 0;
+        // LeadObject holds the leader's new cell, where ClickOnLeadObject and SwitchTurn look for it.
+        mainpuzzle.LeadObject[Status] = new Vector2(i, j);
         mainpuzzle.Map[i, j] = Status;
 
         OriginsPos = newPos;
