@@ -198,7 +198,7 @@ public class BonusObject : MonoBehaviour
 
     public void OnMouseUp()
     {
-        if (isActive && !isLinked)
+        if (isActive && !isLinked && isTurn)
         {
             isPressed = false;
             // A lone piece is reactivated right away; a group is left to the snap logic.

@@ -322,7 +322,7 @@ public class PuzzleObject : MonoBehaviour {
 
     public void OnMouseUp()
     {
-        if (isActive && !isLinked && Status < 7 )
+        if (isActive && !isLinked && isTurn && Status < 7 )
         {
             isPressed = false;
 
