@@ -150,6 +150,7 @@ public static class Scene
         GameObject g = Make(name, parent, 0, 0);
         var font = g.AddComponent<FontSprites>();
         font.FontImage = new Texture2D { name = "Font" };
+        font.isUpperCase = true;
         font.Text = "";
         font.TextPosition = new Vector2(x, y);
         font.TextColor = new Color32(255, 255, 255, 255);

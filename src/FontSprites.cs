@@ -50,7 +50,10 @@ public class FontSprites : MonoBehaviour {
         TextFont = Resources.LoadAll<Sprite>("Fonts/" + FontImage.name);
 
         // Calculate bounds
-        text = text.ToUpper();
+        if (isUpperCase)
+            text = text.ToUpper();
+        else if (isLowerCase)
+            text = text.ToLower();
 
         float x = 0;
         float y = 0;
