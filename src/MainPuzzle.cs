@@ -79,7 +79,7 @@ public class MainPuzzle : MonoBehaviour {
 		InitFramePosition ();
 		InitialPuzzleFrames ();
 		InitialPuzzleObject ();
-		SetBlindMode (PlayerPrefs.GetInt ("BlindMode") > 0 ? true : false);
+		SetBlindMode (PlayerPrefs.GetInt ("BlindMode") > 0);
 		SaveStatus ();
 	}
 
@@ -562,7 +562,7 @@ public class MainPuzzle : MonoBehaviour {
 					PuzzleObjects [j, i].GetComponent<PuzzleObject> ().Status = UndoButton.StatusList [ListCount - 2].PuzzleType [j, i];
 					if (PuzzleObjects [j, i].GetComponent<PuzzleObject> ().Status == 7) {
 						// Init is re-run for status 7 so the piece shows as unlinked again.
-						PuzzleObjects[j,i].GetComponent<PuzzleObject> ().Init ((int)7, (int)PuzzleObjects [j, i].GetComponent<PuzzleObject> ().OriginsIndex.x, (int)PuzzleObjects [j, i].GetComponent<PuzzleObject> ().OriginsIndex.y);
+						PuzzleObjects[j,i].GetComponent<PuzzleObject> ().Init (7, (int)PuzzleObjects [j, i].GetComponent<PuzzleObject> ().OriginsIndex.x, (int)PuzzleObjects [j, i].GetComponent<PuzzleObject> ().OriginsIndex.y);
 					}
 				}
 			}

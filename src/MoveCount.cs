@@ -29,9 +29,9 @@ public class MoveCount : MonoBehaviour {
         PerfectMove01.parent.localPosition = new Vector2(0, 12.5f);
         PerfectSign.localScale = Vector3.zero;
         isPerfect = false;
-        // Integer division gives -2, so the sign first moves down and then rises as Update raises
-        // Speed towards 2.
-        Speed = -20 / 10;
+        // Starting at -2, the sign first moves down and then rises as Update raises Speed towards
+        // 2.
+        Speed = -2;
         SetCurrentMove(current);
         SetBestMove(best);
         SetPerfectMove(perfect);

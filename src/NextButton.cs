@@ -47,8 +47,7 @@ public class NextButton : MonoBehaviour {
                         // longer 0; the next stage has already been loaded by then.
                         if (PlayerPrefs.GetInt("StageCount") >= 20)
                         {
-                            int result = PlayerPrefs.GetInt("rate");
-                            if (result == 0)
+                            if (PlayerPrefs.GetInt("rate") == 0)
                             {
                                 ScenesManagement.SwitchScene("MainPuzzle", "RateScene");
                             }
@@ -68,8 +67,7 @@ public class NextButton : MonoBehaviour {
                         mainPuzzle.GetComponent<MainPuzzle>().LoadPuzzleStage(Stage[a + 1]);
                         if (PlayerPrefs.GetInt("StageCount") >= 20)
                         {
-                            int result = PlayerPrefs.GetInt("rate");
-                            if (result == 0)
+                            if (PlayerPrefs.GetInt("rate") == 0)
                             {
                                 ScenesManagement.SwitchScene("MainPuzzle", "RateScene");
                             }
@@ -99,8 +97,7 @@ public class NextButton : MonoBehaviour {
                     bonusPuzzle.GetComponent<BonusPuzzle>().LoadPuzzleStage(Stage[a + 1]);
                     if (PlayerPrefs.GetInt("StageCount") >= 20)
                     {
-                        int result = PlayerPrefs.GetInt("rate");
-                        if (result == 0)
+                        if (PlayerPrefs.GetInt("rate") == 0)
                         {
                             ScenesManagement.SwitchScene("BonusPuzzle", "RateScene");
                         }

@@ -78,7 +78,7 @@ public class PuzzleMap : MonoBehaviour {
 
 		for (int i = 0; i < puzzles.Length; i++) {
 			puzzles [i] = new GameObject ();
-			puzzles [i].name = PuzzleNo [i].ToString ();
+			puzzles [i].name = PuzzleNo [i];
 			puzzles [i].transform.parent = transform;
 			puzzles [i].AddComponent<CircleCollider2D> ();
 			puzzles [i].GetComponent<CircleCollider2D> ().radius = 1.0f;
@@ -291,8 +291,7 @@ public class PuzzleMap : MonoBehaviour {
 
         if (Input.touchCount > 0)
             if (Input.GetTouch (0).phase == TouchPhase.Moved) {
-                Vector2 TouchesDeltaPosition = Input.GetTouch (0).deltaPosition;
-                Speed = TouchesDeltaPosition.y;
+                Speed = Input.GetTouch (0).deltaPosition.y;
             }
 
         if (Input.touchCount > 0)

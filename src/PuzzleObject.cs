@@ -371,7 +371,7 @@ public class PuzzleObject : MonoBehaviour {
                     {
                         foreach (var objItem in mainpuzzle.LinkedPuzzle[Status])
                         {
-                            var offset = (Vector3)(objItem.GetComponent<PuzzleObject>().OriginsIndex - OriginsIndex);
+                            var offset = objItem.GetComponent<PuzzleObject>().OriginsIndex - OriginsIndex;
                             // If any group member would land off the board or on an occupied cell,
                             // the cleared cells are restored and the drop ends. No other cell is
                             // tried.
@@ -415,7 +415,7 @@ public class PuzzleObject : MonoBehaviour {
                         // link through any of its pieces.
                         for (int x = 0; x < mainpuzzle.LinkedPuzzle[Status].Count; x++)
                         {
-                            var offset = (Vector3)(mainpuzzle.LinkedPuzzle[Status][x].GetComponent<PuzzleObject>().OriginsIndex - OriginsIndex);
+                            var offset = mainpuzzle.LinkedPuzzle[Status][x].GetComponent<PuzzleObject>().OriginsIndex - OriginsIndex;
                             Vector2[] points2 =
                            {
                                 new Vector2(j+offset.x, i-1+offset.y),
@@ -498,7 +498,7 @@ public class PuzzleObject : MonoBehaviour {
         {
             // Offsets use the leader's old OriginsIndex. It is overwritten only at the end, so
             // this must run first.
-            var offset = (Vector3)(objItem.GetComponent<PuzzleObject>().OriginsIndex - OriginsIndex);
+            var offset = objItem.GetComponent<PuzzleObject>().OriginsIndex - OriginsIndex;
             objItem.GetComponent<PuzzleObject>().OriginsIndex = new Vector2(i + offset.x, j + offset.y);
             mainpuzzle.Map[(int)objItem.GetComponent<PuzzleObject>().OriginsIndex.x, (int)objItem.GetComponent<PuzzleObject>().OriginsIndex.y] = Status;
         }
