@@ -125,8 +125,8 @@ public class BonusObject : MonoBehaviour
                 {
                     if (sprites[i].GetComponent<SpriteRenderer>().color.a < 1)
                     {
-                        Color GetColor = sprites[i].GetComponent<SpriteRenderer>().color;
-                        sprites[i].GetComponent<SpriteRenderer>().color = new Color(GetColor.r, GetColor.g, GetColor.b, GetColor.a + 0.02f);
+                        Color color = sprites[i].GetComponent<SpriteRenderer>().color;
+                        sprites[i].GetComponent<SpriteRenderer>().color = new Color(color.r, color.g, color.b, color.a + 0.02f);
                     }
                 }
             }
@@ -140,8 +140,8 @@ public class BonusObject : MonoBehaviour
                 {
                     if (sprites[i].GetComponent<SpriteRenderer>().color.a > 0.5f)
                     {
-                        Color GetColor = sprites[i].GetComponent<SpriteRenderer>().color;
-                        sprites[i].GetComponent<SpriteRenderer>().color = new Color(GetColor.r, GetColor.g, GetColor.b, GetColor.a - 0.02f);
+                        Color color = sprites[i].GetComponent<SpriteRenderer>().color;
+                        sprites[i].GetComponent<SpriteRenderer>().color = new Color(color.r, color.g, color.b, color.a - 0.02f);
                     }
                 }
             }
@@ -230,23 +230,23 @@ public class BonusObject : MonoBehaviour
                 }
             }
 
-            Vector2 Origins = OriginsPos;
+            Vector2 Point = OriginsPos;
             // i is the row and j the column; Maps and FramePosition are indexed [column, row].
             for (int i = 0; i < 7; i++)
             {
                 for (int j = 0; j < 7; j++)
                 {
-                    Origins = bonuspuzzle.FramePosition[index][j, i];
-                    if (Intersect(Origins) && bonuspuzzle.Maps[index][j, i] == 0)
+                    Point = bonuspuzzle.FramePosition[index][j, i];
+                    if (Intersect(Point) && bonuspuzzle.Maps[index][j, i] == 0)
                     {
                         foreach (GameObject obj in bonuspuzzle.LinkedPuzzle[Status])
                         {
-                            Vector3 Pos = obj.GetComponent<BonusObject>().OriginsIndex - OriginsIndex;
+                            Vector3 offset = obj.GetComponent<BonusObject>().OriginsIndex - OriginsIndex;
                             // Every linked piece must land in the grid at its same offset on an
                             // empty cell; one bad cell rejects the whole drop. For example, an
                             // offset of (1, 0) with j = 6 gives column 7 and the drop is refused.
                             // The cleared cells get Status back before the drop ends.
-                            if (j + Pos.x < 0 || j + Pos.x >= 7 || i + Pos.y < 0 || i + Pos.y >= 7 || bonuspuzzle.Maps[index][(int)(j + Pos.x), (int)(i + Pos.y)] != 0)
+                            if (j + offset.x < 0 || j + offset.x >= 7 || i + offset.y < 0 || i + offset.y >= 7 || bonuspuzzle.Maps[index][(int)(j + offset.x), (int)(i + offset.y)] != 0)
                             {
                                 bonuspuzzle.Maps[index][(int)OriginsIndex.x, (int)OriginsIndex.y] = Status;
                                 foreach (GameObject linked in bonuspuzzle.LinkedPuzzle[Status])
@@ -284,8 +284,8 @@ public class BonusObject : MonoBehaviour
                         {
                             // The offset is measured against this piece's OriginsIndex, which
                             // LinkObject has already moved to (j, i) by the time this loop runs.
-                            Vector3 OriginPos = bonuspuzzle.LinkedPuzzle[Status][l].GetComponent<BonusObject>().OriginsIndex - OriginsIndex;
-                            Vector2[] OPoints = new Vector2[] { new Vector2(j + OriginPos.x, i - 1 + OriginPos.y), new Vector2(j + OriginPos.x, i + 1 + OriginPos.y), new Vector2(j - 1 + OriginPos.x, i + OriginPos.y), new Vector2(j + 1 + OriginPos.x, i + OriginPos.y) };
+                            Vector3 offset = bonuspuzzle.LinkedPuzzle[Status][l].GetComponent<BonusObject>().OriginsIndex - OriginsIndex;
+                            Vector2[] OPoints = new Vector2[] { new Vector2(j + offset.x, i - 1 + offset.y), new Vector2(j + offset.x, i + 1 + offset.y), new Vector2(j - 1 + offset.x, i + offset.y), new Vector2(j + 1 + offset.x, i + offset.y) };
                             for (int k = 0; k < 4; k++)
                             {
                                 if (OPoints[k].x >= 0 && OPoints[k].x < 7 && OPoints[k].y >= 0 && OPoints[k].y < 7)
@@ -346,8 +346,8 @@ public class BonusObject : MonoBehaviour
         bonuspuzzle.Maps[index][(int)OriginsIndex.x, (int)OriginsIndex.y] = 0;
         foreach (GameObject obj in bonuspuzzle.LinkedPuzzle[Status])
         {
-            Vector3 Pos = obj.GetComponent<BonusObject>().OriginsIndex - OriginsIndex;
-            obj.GetComponent<BonusObject>().OriginsIndex = new Vector2(i + Pos.x, j + Pos.y);
+            Vector3 offset = obj.GetComponent<BonusObject>().OriginsIndex - OriginsIndex;
+            obj.GetComponent<BonusObject>().OriginsIndex = new Vector2(i + offset.x, j + offset.y);
             bonuspuzzle.Maps[index][(int)obj.GetComponent<BonusObject>().OriginsIndex.x, (int)obj.GetComponent<BonusObject>().OriginsIndex.y] = Status;
         }
 

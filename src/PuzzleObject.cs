@@ -386,7 +386,7 @@ public class PuzzleObject : MonoBehaviour {
                             }
                         }
 
-                        bool isC = false;
+                        bool isConnected = false;
                         // Neighbour order is up, down, left, right. It matches the Links array
                         // index z.
                         Vector2[] points =
@@ -406,7 +406,7 @@ public class PuzzleObject : MonoBehaviour {
                                     Links[z].gameObject.SetActive(true);
                                     LinkObject(j, i);
                                     mainpuzzle.SetLinked(true, new Vector2((int)points[z].x, (int)points[z].y), Status);
-                                    isC = true;
+                                    isConnected = true;
                                 }
                             }
                         }
@@ -434,7 +434,7 @@ public class PuzzleObject : MonoBehaviour {
                                         mainpuzzle.LinkedPuzzle[Status][x].GetComponent<PuzzleObject>().Links[z].gameObject.SetActive(true);
                                         LinkObject(j, i);
                                         mainpuzzle.SetLinked(true, new Vector2((int)points2[z].x, (int)points2[z].y), Status);
-                                        isC = true;
+                                        isConnected = true;
                                     }
                                 }
                             }
@@ -443,7 +443,7 @@ public class PuzzleObject : MonoBehaviour {
 
                         // A move counts only when at least one link formed. Otherwise the map is
                         // restored below and the piece slides back.
-                        if (isC) {
+                        if (isConnected) {
 
                             // Only colours 5 and 6 pass the turn.
                             if(Status == 5 || Status == 6)
