@@ -15,28 +15,28 @@ public class Achievements : MonoBehaviour {
 
 	public static void SolvePuzzle(int number)
     {
-        string tempName = "Solve" + number.ToString();
+        string key = "Solve" + number.ToString();
 
         // The flag is keyed per puzzle number, such as "Solve42". An unset key reads as 0, so the
         // first call proceeds.
-        if (PlayerPrefs.GetInt(tempName) != 1)
+        if (PlayerPrefs.GetInt(key) != 1)
         {
             GetAchievements().Solve(number);
             // The flag is set whether or not the report succeeds, since the callbacks ignore the
             // result. Save writes it out immediately.
-            PlayerPrefs.SetInt(tempName, 1);
+            PlayerPrefs.SetInt(key, 1);
             PlayerPrefs.Save();
         }
     }
 
     public static void MasterPuzzle(int number)
     {
-        string tempName = "Master" + number.ToString();
+        string key = "Master" + number.ToString();
 
-        if (PlayerPrefs.GetInt(tempName) != 1)
+        if (PlayerPrefs.GetInt(key) != 1)
         {
             GetAchievements().Master(number);
-            PlayerPrefs.SetInt(tempName, 1);
+            PlayerPrefs.SetInt(key, 1);
             PlayerPrefs.Save();
         }
     }

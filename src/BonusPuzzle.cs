@@ -95,14 +95,14 @@ public class BonusPuzzle : MonoBehaviour {
 	{
 		int x = 0, y = 0;
 
-		int a = 0, b = 0;
-		// Scans rows from the top for the first one holding any cell of 0 or more; a holds that
+		int top = 0, bottom = 0;
+		// Scans rows from the top for the first one holding any cell of 0 or more; top holds that
 		// row.
 		while(y <= 6) // 根据地图判断有多长。
 		{
 			if(Maps[0][y, x] >= 0)
 			{
-				a = y;
+				top = y;
 				break;
 			}
 			x ++;
@@ -116,12 +116,12 @@ public class BonusPuzzle : MonoBehaviour {
 		y = 6;
 		x = 0;
 		// Scans rows from the bottom for the last one holding such a cell; row 0 is never checked,
-		// so b stays 0 if only row 0 has cells.
+		// so bottom stays 0 if only row 0 has cells.
 		while(y > 0) // 获取offeset。
 		{
 			if(Maps[0][y, x] >= 0)
 			{
-				b = y;
+				bottom = y;
 				break;
 			}
 			x ++;
@@ -140,9 +140,9 @@ public class BonusPuzzle : MonoBehaviour {
 			{
 				for(int j = 0; j < 7; j ++)
 				{
-					// An odd row span shifts every column one unit right, e.g. a = 1, b = 4 gives
-					// a span of 3 and x = -5 + 2j in place of -6 + 2j.
-					if((b-a)%2 == 0)
+					// An odd row span shifts every column one unit right, e.g. top = 1, bottom = 4
+					// gives a span of 3 and x = -5 + 2j in place of -6 + 2j.
+					if((bottom-top)%2 == 0)
 						this.FramePosition[k] [j,i] = new Vector2(-6 + j * 2 + k * 15, 6 - i * 2);
 					else
 						this.FramePosition[k] [j,i] = new Vector2(-5 + j * 2 + k * 15, 6 - i * 2);
@@ -750,10 +750,10 @@ public class BonusPuzzle : MonoBehaviour {
 			{
 				if(PuzzleObjects[index][j, i] != null)
 				{
-					Vector2 POS = PuzzleObjects[index][j, i].GetComponent<BonusObject>().OriginsPos;
+					Vector2 originPos = PuzzleObjects[index][j, i].GetComponent<BonusObject>().OriginsPos;
 					// Each grid is drawn 15 units further right per index, so subtracting 15 *
 					// index stores its positions as if it were the grid in view.
-					pos[j, i] = new Vector2(POS.x - 15 * index, POS.y);
+					pos[j, i] = new Vector2(originPos.x - 15 * index, originPos.y);
 					Pindex[j, i] = PuzzleObjects[index][j, i].GetComponent<BonusObject>().OriginsIndex;
 					active[j, i] = PuzzleObjects[index][j, i].GetComponent<BonusObject>().isActive;
 					linked[j, i] = PuzzleObjects[index][j, i].GetComponent<BonusObject>().isLinked;

@@ -117,7 +117,7 @@ public class FontSprites : MonoBehaviour {
         float tempRowSize = 0; //[EN] Det the length of the first row | [FR] Détermine la longeur de la première ligne
         wordNumber = 0;
         List<float> rowSize = new List<float>();
-        List<string> rowStringSize = new List<string>();
+        List<string> rowStrings = new List<string>();
         string rowWord = string.Empty;
 
         bool rowStart = true;
@@ -145,7 +145,7 @@ public class FontSprites : MonoBehaviour {
                 {
 
                     rowSize.Add(tempRowSize);
-                    rowStringSize.Add(rowWord);
+                    rowStrings.Add(rowWord);
 
                     rowWord = string.Empty;
 
@@ -156,7 +156,7 @@ public class FontSprites : MonoBehaviour {
         }
 
         rowSize.Add(tempRowSize);                  //[EN] Add the size of the row to the list //[FR] Ajoute la taille de la ligne à la liste
-        rowStringSize.Add(rowWord);
+        rowStrings.Add(rowWord);
 
         float[] centers = new float[rowSize.Count];
         for (int i = 0; i < centers.Length; i++)
@@ -176,9 +176,9 @@ public class FontSprites : MonoBehaviour {
         
         for (int i = 0; i < charSprites.Length; i++)
         {
-            // Rows are split again by character count, so rowStringSize must hold every character
+            // Rows are split again by character count, so rowStrings must hold every character
             // in order, spaces included.
-            if (rowStringSize[rowCount].Length == Match)
+            if (rowStrings[rowCount].Length == Match)
             {
                 rowCount++;
                 Match = 0;

@@ -136,27 +136,27 @@ public class MainPuzzle : MonoBehaviour {
 
 	private void LoadMap(string Stage){
 		string FilePath = "TextAsset/" + Stage;
-		TextAsset T = Resources.Load<TextAsset> (FilePath);
+		TextAsset MapText = Resources.Load<TextAsset> (FilePath);
 		// Resource layout: lines 0 to 6 hold seven space-separated ints each, line 7 is the
 		// perfect move count, line 8 the optional hint and line 9 the optional compliment. The
 		// parse throws if a map line has fewer than seven tokens or line 7 is absent.
-		string[] Tx = T.text.Split ('\n');
+		string[] Lines = MapText.text.Split ('\n');
 		Map = new int[7, 7];
 		for (int ii = 0; ii < 7; ii++) {
 			for (int jj = 0; jj < 7; jj++) {
 				// Map is indexed [column, row] throughout this class: jj is the column within line
 				// ii.
-				Map [jj, ii] = int.Parse (Tx [ii].Split (' ') [jj]);
+				Map [jj, ii] = int.Parse (Lines [ii].Split (' ') [jj]);
 			}
 		}
-		if (Tx.Length >= 9) {
-			Hint = Tx [8];
+		if (Lines.Length >= 9) {
+			Hint = Lines [8];
 		}
 		else {
 			Hint = string.Empty;
 		}
-		if (Tx.Length >= 10) {
-			Compliment = Tx [9];
+		if (Lines.Length >= 10) {
+			Compliment = Lines [9];
 		}
 		else {
 			Compliment = string.Empty;
@@ -165,7 +165,7 @@ public class MainPuzzle : MonoBehaviour {
 		// StageNumber must already be assigned before this call, or the key reads the previous
 		// stage's best. A missing key yields 0, which Win treats as "no best yet".
 		BestMove = PlayerPrefs.GetInt ("BestMove" + StageNumber);
-		PerfectMove = int.Parse (Tx [7]);
+		PerfectMove = int.Parse (Lines [7]);
 		MoveCount.GetComponent<MoveCount> ().SetMoveCount (CurrentMove, BestMove, PerfectMove);
 		// Hints shorter than two characters hide the dialog, so a blank line or a stray carriage
 		// return counts as no hint.

@@ -44,15 +44,15 @@ public class MoveCount : MonoBehaviour {
     public void SetCurrentMove(int current)
     {
         CurrentMoveCount = current.ToString();
-        char[] Temp = CurrentMoveCount.ToCharArray();
+        char[] Digits = CurrentMoveCount.ToCharArray();
         foreach (Sprite num in Numbers)
         {
             
             // A single digit goes in the second slot and the first is cleared, which keeps the
             // number right-aligned.
-            if (Temp.Length == 1)
+            if (Digits.Length == 1)
             {             
-                if (num.name == Temp[0].ToString())
+                if (num.name == Digits[0].ToString())
                 {
                     CurrentMove01.GetComponent<SpriteRenderer>().sprite = null;
                     CurrentMove02.GetComponent<SpriteRenderer>().sprite = num;
@@ -60,11 +60,11 @@ public class MoveCount : MonoBehaviour {
             }
             else
             {
-                if (num.name == Temp[0].ToString())
+                if (num.name == Digits[0].ToString())
                 {
                     CurrentMove01.GetComponent<SpriteRenderer>().sprite = num;
                 }
-                if (num.name == Temp[1].ToString())
+                if (num.name == Digits[1].ToString())
                 {
                     CurrentMove02.GetComponent<SpriteRenderer>().sprite = num;
                 }
@@ -82,13 +82,13 @@ public class MoveCount : MonoBehaviour {
             return;
         }
         BestMoveCount = best.ToString();
-        char[] Temp = BestMoveCount.ToCharArray();
+        char[] Digits = BestMoveCount.ToCharArray();
         foreach (Sprite num in Numbers)
         {
 
-            if (Temp.Length == 1)
+            if (Digits.Length == 1)
             {
-                if (num.name == Temp[0].ToString())
+                if (num.name == Digits[0].ToString())
                 {
                     BestMove01.GetComponent<SpriteRenderer>().sprite = num;
                     BestMove02.GetComponent<SpriteRenderer>().sprite = null;
@@ -96,11 +96,11 @@ public class MoveCount : MonoBehaviour {
             }
             else
             {
-                if (num.name == Temp[0].ToString())
+                if (num.name == Digits[0].ToString())
                 {
                     BestMove01.GetComponent<SpriteRenderer>().sprite = num;
                 }
-                if (num.name == Temp[1].ToString())
+                if (num.name == Digits[1].ToString())
                 {
                     BestMove02.GetComponent<SpriteRenderer>().sprite = num;
                 }
@@ -111,13 +111,13 @@ public class MoveCount : MonoBehaviour {
     public void SetPerfectMove(int perfect)
     {
         PerfectMoveCount = perfect.ToString();
-        char[] Temp = PerfectMoveCount.ToCharArray();
+        char[] Digits = PerfectMoveCount.ToCharArray();
         foreach (Sprite num in Numbers)
         {
 
-            if (Temp.Length == 1)
+            if (Digits.Length == 1)
             {
-                if (num.name == Temp[0].ToString())
+                if (num.name == Digits[0].ToString())
                 {
                     PerfectMove01.GetComponent<SpriteRenderer>().sprite = num;
                     PerfectMove02.GetComponent<SpriteRenderer>().sprite = null;
@@ -128,11 +128,11 @@ public class MoveCount : MonoBehaviour {
             }
             else
             {
-                if (num.name == Temp[0].ToString())
+                if (num.name == Digits[0].ToString())
                 {
                     PerfectMove01.GetComponent<SpriteRenderer>().sprite = num;
                 }
-                if (num.name == Temp[1].ToString())
+                if (num.name == Digits[1].ToString())
                 {
                     PerfectMove02.GetComponent<SpriteRenderer>().sprite = num;
                 }

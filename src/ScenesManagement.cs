@@ -59,15 +59,15 @@ public class ScenesManagement : MonoBehaviour {
 					{
 	                    // Entering either puzzle brings "Menu" back at full scale. GameObject.Find
 	                    // only sees active objects, so "Start" must be active here.
-	                    GetSceneName("Menu").SetActive(true);
-	                    GetSceneName("Menu").transform.localScale = Vector2.one;
+	                    GetScene("Menu").SetActive(true);
+	                    GetScene("Menu").transform.localScale = Vector2.one;
 						GameObject.Find("Start").transform.eulerAngles = new Vector3(0,0,0);
 					}
 
 					if(EnableScene.name=="BonusPuzzle")
 					{
-	                    GetSceneName("Menu").SetActive(true);
-						GetSceneName("Menu").transform.localScale = Vector2.one;
+	                    GetScene("Menu").SetActive(true);
+						GetScene("Menu").transform.localScale = Vector2.one;
 						GameObject.Find("Start").transform.eulerAngles = new Vector3(0,0,0);
 					}
 					
@@ -108,14 +108,14 @@ public class ScenesManagement : MonoBehaviour {
 
 	public static GameObject GetSceneByName(string scenename)
 	{
-	    return GameObject.Find("ScenesManagement").GetComponent<ScenesManagement>().GetSceneName(scenename);
+	    return GameObject.Find("ScenesManagement").GetComponent<ScenesManagement>().GetScene(scenename);
 	}
 
 	
 	/// <summary>
 	/// Returns null when no scene has that name.
 	/// </summary>
-	GameObject GetSceneName(string scenename)
+	GameObject GetScene(string scenename)
 	{
 	    for (int a = 0; a < Scenes.Length; a++)
 		{
