@@ -135,10 +135,10 @@ public class PuzzleMap : MonoBehaviour {
 				Sprite No1 = null;
 				Sprite No2 = null;
 				foreach (Sprite sprite in numbers) {
-					if (sprite.name == PuzzleNo [i].ToCharArray () [0].ToString ()) {
+					if (sprite.name == PuzzleNo [i] [0].ToString ()) {
 						No1 = sprite;
 					}
-					if (sprite.name == PuzzleNo [i].ToCharArray () [1].ToString ()) {
+					if (sprite.name == PuzzleNo [i] [1].ToString ()) {
 						No2 = sprite;
 					}
 				}

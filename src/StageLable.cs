@@ -26,12 +26,12 @@ public class StageLable : MonoBehaviour {
 		// One sprite per character, matched by sprite name. For "12", Labels[1] gets "1",
 		// Labels[2] gets "2" and Labels[3] is cleared. Ids longer than three characters change no
 		// sprites. A character with no matching sprite leaves its label unchanged.
-		switch (StageNumber.ToCharArray().Length) 
+		switch (StageNumber.Length) 
         {
 	        case 1:
 	            foreach (Sprite s in Numbers)
 	            {
-	                if (s.name == "" + StageNumber.ToCharArray()[0])
+	                if (s.name == "" + StageNumber[0])
 	                {
 	                    Labels[1].GetComponent<SpriteRenderer>().sprite = s;
 	                    Labels[2].GetComponent<SpriteRenderer>().sprite = null;
@@ -42,11 +42,11 @@ public class StageLable : MonoBehaviour {
 	        case 2:
 	            foreach (Sprite s in Numbers)
 	            {
-	                if (s.name == "" + StageNumber.ToCharArray()[0])
+	                if (s.name == "" + StageNumber[0])
 	                {
 	                    Labels[1].GetComponent<SpriteRenderer>().sprite = s;
 	                }
-	                if (s.name == "" + StageNumber.ToCharArray()[1])
+	                if (s.name == "" + StageNumber[1])
 	                {
 	                    Labels[2].GetComponent<SpriteRenderer>().sprite = s;
 	                    Labels[3].GetComponent<SpriteRenderer>().sprite = null;
@@ -56,17 +56,17 @@ public class StageLable : MonoBehaviour {
 	        case 3:
 	            foreach (Sprite s in Numbers)
 	            {
-	                if (s.name == "" + StageNumber.ToCharArray()[0])
+	                if (s.name == "" + StageNumber[0])
 	                {
 	                    Labels[1].GetComponent<SpriteRenderer>().sprite = s;
 	                }
 
-	                if (s.name == "" + StageNumber.ToCharArray()[1])
+	                if (s.name == "" + StageNumber[1])
 	                {
 	                    Labels[2].GetComponent<SpriteRenderer>().sprite = s;
 	                }
 
-	                if (s.name == "" + StageNumber.ToCharArray()[2])
+	                if (s.name == "" + StageNumber[2])
 	                {
 	                    Labels[3].GetComponent<SpriteRenderer>().sprite = s;
 	                }
